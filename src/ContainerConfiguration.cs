@@ -218,10 +218,7 @@ namespace Galmeria.Phoenix.Application.Composition
             builder.Register(typeof(ICondition), new DelegateFactory(r => new RechargeabilitySupportedCondition(r.Resolve<ConditionSupport>(), r.Resolve<IInstrumentSelectionManager>()), Reuse.Singleton));
             builder.Register(typeof(ICondition), new DelegateFactory(r => new RemoteAssistanceAvailableCondition(r.Resolve<ConditionSupport>()), Reuse.Singleton));
             builder.Register(typeof(ICondition), new DelegateFactory(r => new SessionDefinedCondition(r.Resolve<ConditionSupport>(), r.Resolve<ISessionManager>(), r.Resolve<IOfficeSessionManager>()), Reuse.Singleton));
-            // Registered as ConditionBase, not ICondition, so it is not included in the
-            // ICondition[] passed to BusinessLogicConditions. Consumers must resolve ConditionBase
-            // to obtain it.
-            builder.Register(typeof(ConditionBase), new DelegateFactory(r => new SessionSavedCondition(r.Resolve<ConditionSupport>(), r.Resolve<ISessionManager>()), Reuse.Singleton));
+            builder.Register(typeof(ICondition), new DelegateFactory(r => new SessionSavedCondition(r.Resolve<ConditionSupport>(), r.Resolve<ISessionManager>()), Reuse.Singleton));
             builder.Register(typeof(ICondition), new DelegateFactory(r => new BatteryProtectionModePreferenceAvailableCondition(r.Resolve<ConditionSupport>()), Reuse.Singleton));
             builder.Register(typeof(ICondition), new DelegateFactory(r => new TinnitusEnabledCondition(r.Resolve<ConditionSupport>(), r.Resolve<ITinnitusManager>()), Reuse.Singleton));
             builder.Register(typeof(ICondition), new DelegateFactory(r => new TinnitusSupportedAndEnabledCondition(r.Resolve<ConditionSupport>(), r.Resolve<ITinnitusManager>()), Reuse.Singleton));
