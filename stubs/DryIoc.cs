@@ -21,21 +21,17 @@ namespace DryIoc
 
     public abstract class Factory
     {
-        internal readonly Func<IResolver, object> FactoryDelegate;
-        internal readonly Reuse Reuse;
-
-        protected Factory(Func<IResolver, object> factoryDelegate, Reuse reuse)
-        {
-            this.FactoryDelegate = factoryDelegate;
-            this.Reuse = reuse;
-        }
     }
 
     public sealed class DelegateFactory : Factory
     {
+        internal readonly Func<IResolver, object> FactoryDelegate;
+        internal readonly Reuse Reuse;
+
         public DelegateFactory(Func<IResolver, object> factoryDelegate, Reuse reuse)
-            : base(factoryDelegate, reuse)
         {
+            this.FactoryDelegate = factoryDelegate;
+            this.Reuse = reuse;
         }
     }
 
@@ -72,12 +68,12 @@ namespace DryIoc
 
     public sealed class Container : IRegistrator, IResolver
     {
-        private readonly List<(Type ServiceType, object ServiceKey, Factory Factory)> registrations = new List<(Type ServiceType, object ServiceKey, Factory Factory)>();
-        private readonly Dictionary<Factory, object> singletons = new Dictionary<Factory, object>();
+        private readonly List<(Type ServiceType, object ServiceKey, DelegateFactory Factory)> registrations = new List<(Type ServiceType, object ServiceKey, DelegateFactory Factory)>();
+        private readonly Dictionary<DelegateFactory, object> singletons = new Dictionary<DelegateFactory, object>();
 
         public void Register(Type serviceType, Factory factory, object serviceKey = null)
         {
-            this.registrations.Add((serviceType, serviceKey, factory));
+            this.registrations.Add((serviceType, serviceKey, (DelegateFactory)factory));
         }
 
         public object Resolve(Type serviceType, object serviceKey, IfUnresolved ifUnresolved)
@@ -114,7 +110,7 @@ namespace DryIoc
                 return null;
             }
 
-            throw new InvalidOperationException(string.Format("Unable to resolve {0} with service key {1}: {2} registrations match.", serviceType.FullName, serviceKey ?? "null", matches.Count));
+            throw new InvalidOperationException($"Unable to resolve {serviceType.FullName} with service key {serviceKey ?? "null"}: {matches.Count} registrations match.");
         }
 
         private static Type GenericArgument(Type type, Type genericTypeDefinition)
@@ -133,12 +129,12 @@ namespace DryIoc
             return new Lazy<T>(() => (T)create());
         }
 
-        private IEnumerable<(Type ServiceType, object ServiceKey, Factory Factory)> RegistrationsOf(Type serviceType)
+        private IEnumerable<(Type ServiceType, object ServiceKey, DelegateFactory Factory)> RegistrationsOf(Type serviceType)
         {
             return this.registrations.Where(registration => registration.ServiceType == serviceType);
         }
 
-        private object Create(Factory factory)
+        private object Create(DelegateFactory factory)
         {
             if (factory.Reuse != Reuse.Singleton)
             {
